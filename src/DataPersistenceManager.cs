@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 using UnityEngine.UI;
 using System.Net.NetworkInformation;
@@ -9,6 +10,68 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Newtonsoft.Json.Linq;
  
+
+public class DataPersistenceManager : MonoBehaviour
+{
+    public static DataPersistenceManager DPM;
+
+    //загруженное сохранение
+    public GameData gameData;
+
+    string savesPath;
+    string[] savesList;
+
+    void Awake()
+    {
+        DPM = this;
+
+        LocalDictionary.CurrentLanguage = Application.systemLanguage.ToString();
+
+        savesPath = Path.Combine(Application.persistentDataPath, "saves");
+        Directory.CreateDirectory(savesPath);
+    }
+
+    //имена сохранений, новые первыми, и время их записи
+    public string[] GetSavesList(out string[] timeList)
+    {
+        FileInfo[] files = new DirectoryInfo(savesPath).GetFiles("*.json");
+        Array.Sort(files, (a, b) => b.LastWriteTime.CompareTo(a.LastWriteTime));
+
+        savesList = Array.ConvertAll(files, f => Path.GetFileNameWithoutExtension(f.Name));
+        timeList = Array.ConvertAll(files, f => f.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss"));
+        return savesList;
+    }
+
+    public void LoadInit(string name)
+    {
+        gameData = JsonConvert.DeserializeObject<GameData>(File.ReadAllText(Path.Combine(savesPath, name + ".json")));
+
+        GameObject panel = GameObject.Find("Canvas").transform.Find("Panel_Loading").gameObject;
+        panel.SetActive(true);
+        panel.GetComponent<LoadSceneWithProgress>().LoadScene(gameData.scene);
+    }
+
+    //спрашиваем, удалять ли сохранение
+    public void AskFileDeletion(int index)
+    {
+        string name = savesList[index];
+        FreePlay_Menu menu = GameObject.Find("Canvas").transform.Find("Panel_FreePlay_Menu").GetComponent<FreePlay_Menu>();
+
+        menu.dialog_window_Single_Button(LocalDictionary.dictionary["delete"] + " " + name + "?", LocalDictionary.dictionary["delete"], () =>
+        {
+            File.Delete(Path.Combine(savesPath, name + ".json"));
+            menu.dialog_okay_pressed();
+            GameObject.Find("Canvas").transform.Find("Panel_Load").GetComponent<LoadPanel>().GenerateFileSlots();
+        });
+    }
+}
+
+[System.Serializable]
+public class GameData {
+    public string scene;
+
+    public MainTrainData mainTrain;
+}
 
 //объекты, которые нужно сохранить в файл.
 

@@ -38,7 +38,9 @@ public class IAPManager : MonoBehaviour
 
     void Start()
     {
-
+        isRuStoreInstalled = RuStorePayClient.Instance.IsRuStoreInstalled();
+        started = true;
+        LoadPurchases();
     }
 
     //для задержки запроса во время паузы
