@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using RuStore.PayClient;
 using UnityEngine;
 using UnityEngine.SceneManagement;
