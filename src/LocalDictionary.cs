@@ -9,5 +9,5 @@ public static class LocalDictionary
 
     static TextAsset ta;
 
-    public static string CurrentLanguage { get => currentLanguage; set { dictionary.Clear(); currentLanguage = value; ta = Resources.Load<TextAsset>(currentLanguage + "/dictionary"); string _ta; if (ta == null) { currentLanguage = SystemLanguage.English.ToString(); ta = Resources.Load<TextAsset>(currentLanguage + "/dictionary"); _ta = ta.text; } else{ _ta = ta.text; } string[] rows = _ta.Split('\r'); for (int i = 0; i < rows.Length; i++) { string[] row = rows[i].Split('='); if (row.Length < 2) continue; dictionary.Add(row[0].Trim(), row[1].Trim()); } } }
+    public static string CurrentLanguage { get => currentLanguage; set { dictionary.Clear(); currentLanguage = value; ta = Resources.Load<TextAsset>(currentLanguage + "/dictionary"); if (ta == null) { currentLanguage = SystemLanguage.English.ToString(); ta = Resources.Load<TextAsset>(currentLanguage + "/dictionary"); } string[] rows = ta.text.Split('\r'); for (int i = 0; i < rows.Length; i++) { string[] row = rows[i].Split('='); if (row.Length < 2) continue; dictionary.Add(row[0].Trim(), row[1].Trim()); } } }
 }
