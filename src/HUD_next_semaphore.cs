@@ -33,10 +33,10 @@ public class HUD_next_semaphore : MonoBehaviour
         pathanalizer = GameObject.Find("path").GetComponent<PathAnalizer>();
 
         maintrain = GameObject.Find("train").GetComponent<MainTrain>();
-        blocks = pathanalizer.GetComponent<PathAnalizer>().blocks;
-        points_block = pathanalizer.GetComponent<PathAnalizer>().points_block;
-        paths = pathanalizer.GetComponent<PathAnalizer>().paths;
-        points_path = pathanalizer.GetComponent<PathAnalizer>().points_path;
+        blocks = pathanalizer.blocks;
+        points_block = pathanalizer.points_block;
+        paths = pathanalizer.paths;
+        points_path = pathanalizer.points_path;
 
 
 
